@@ -68,8 +68,9 @@ public class GameController : MonoBehaviour
 				levelPanel.SetActive(false);
 				inGame=true;
 				// The level panel counts down two seconds in FixedUpdate before the wave and
-				// asteroids are set up here.
-				enemy.init(level,true);
+				// asteroids are set up here; after sendDead the wave is already rebuilt.
+				if(enemy.remaning<=0)
+					enemy.init(level,true);
 				foreach(Asteroide e in meteors)
 				{
 					e.init();
