@@ -4,6 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Each job of the game, played through the scenes that example/ builds and the commands a player types.
 public class GameTests
 {
