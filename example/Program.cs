@@ -8,7 +8,7 @@ Directory.CreateDirectory(Application.persistentDataPath);
 Scenes.Register();
 Application.LoadLevel("menuScene");
 Engine.Step();
-Console.WriteLine("commands: start, menu, left S, right S, wait S, shoot, skip, name TEXT");
+Console.WriteLine(Scenes.Help);
 Console.WriteLine(Scenes.Screen());
 string line;
 while ((line = Console.ReadLine()) != null)

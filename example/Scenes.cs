@@ -8,6 +8,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
+	public const string Help = "commands: start, menu, left S, right S, wait S, shoot, skip, name TEXT";
+
 	public static void Register()
 	{
 		Engine.RegisterScene("menuScene", Menu);
@@ -191,7 +193,7 @@ public static class Scenes
 				f.GetComponent<InputField>().text = w.Length > 1 ? w[1] : "";
 				gc.SaveName();
 				break;
-			default: Console.WriteLine("commands: start, menu, left S, right S, wait S, shoot, skip, name TEXT"); return;
+			default: Console.WriteLine(Help); return;
 		}
 		Engine.Step();
 	}
