@@ -180,7 +180,7 @@ public class EnemyController : MonoBehaviour {
             if(lastBoss==0)
             {
                 var boss = Instantiate(ghost, tran);
-                boss.GetComponent<Animator>().runtimeAnimatorController = alienController;
+                boss.GetComponent<Animator>().runtimeAnimatorController = ghostController;
                 dat=new Vector3(180,90,80);
                 lastBoss=1;
                 int val = 1000 ;
@@ -206,7 +206,7 @@ public class EnemyController : MonoBehaviour {
             if(lastBoss==1)
             {
                 var boss = Instantiate(scull, tran);
-                boss.GetComponentInChildren<Animator>().runtimeAnimatorController = alienController;
+                boss.GetComponentInChildren<Animator>().runtimeAnimatorController = scullController;
                 dat=new Vector3(0,180,0);
                 lastBoss=2;
                 int val = 1000 ;

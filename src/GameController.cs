@@ -134,8 +134,8 @@ public class GameController : MonoBehaviour
 				inGame=false;				
 			}
 
-			// Lives drop by whole steps of one, so this is met right after the last life is lost.
-			if(lifeLeft==0)
+			// Two losses in one step can take lives below zero, so zero or less ends the game.
+			if(lifeLeft<=0)
 			{
 				timeLvlPan=2f;
 				lost=true;
@@ -301,12 +301,12 @@ public class GameController : MonoBehaviour
 		{
 			Destroy(enemies.GetChild(i).gameObject);
 		}
+		level++;
 		enemy.init(level,true);
 		foreach(Asteroide e in meteors)
 		{
 			e.init();
 		}
-		level++;
 		// The sky follows the level after the increment.
 		RenderSettings.skybox=skyboxes[getSkBoxInd()];
 	}

@@ -50,6 +50,7 @@ public static class scoreHolder {
 			}
 		}
 		//primo start, metto dei dati di default
+		rows.Clear();
 		rows.Add(new Row("ACE",300,3));
 		rows.Add(new Row("JET",200,2));
 		rows.Add(new Row("SKY",100,1));

@@ -201,6 +201,7 @@ public class GameTests
 		Play("wait 2.2");
 		Assert.Equal(1, Wave.childCount);
 		Assert.Equal("alien", Wave.GetChild(0).name);
+		Game.level = 5;
 		Play("skip");
 		Assert.Equal("ghost", Wave.GetChild(0).name);
 	}
@@ -277,13 +278,15 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData(150, true)]
-	[InlineData(100, false)]
-	public void GameOverAsksANameOnlyForATopThreeScore(int points, bool asked)
+	[InlineData(150, true, 0, 0)]
+	[InlineData(100, false, 0, 0)]
+	[InlineData(150, true, 1, 2)]
+	public void GameOverAsksANameOnlyForATopThreeScore(int points, bool asked, int lives, int shotsAtOnce)
 	{
 		Play("start", "wait 2.1");
 		Game.points = points;
-		Game.lifeLeft = 0;
+		Game.lifeLeft = lives;
+		for (int i = 0; i < shotsAtOnce; i++) Object.Instantiate(Game.enemy.bullet).transform.position = Game.player.transform.position;
 		Play("wait 0.1");
 		Assert.Equal(asked, Game.insertName.activeInHierarchy);
 		Assert.Equal(!asked, Game.canvas.activeInHierarchy);
@@ -309,7 +312,7 @@ public class GameTests
 		Play("start", "wait 2.1", "skip", "skip", "skip");
 		Assert.Equal(4, Game.level);
 		Assert.Same(Game.skyboxes[1], RenderSettings.skybox);
-		Assert.Equal(1, Wave.childCount);
+		Assert.Equal(50, Wave.childCount);
 	}
 
 	[Fact]
