@@ -32,7 +32,7 @@ public class Asteroide : MonoBehaviour
             Destroy(col.gameObject);
         }
         // An explosion spawns on any trigger contact, not only bullets, parented to the asteroid.
-        GameObject inst_boom = (GameObject)Instantiate(boom,GetComponent<Transform>());
+        GameObject inst_boom = Instantiate(boom,GetComponent<Transform>());
         inst_boom.transform.localPosition = Vector3.zero;
         vita--;
         // At zero it is hidden and loses its collider instead of being destroyed, so init can

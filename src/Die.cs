@@ -34,7 +34,7 @@ public class Die : MonoBehaviour
             if (col.tag != "Meteor")
                 Destroy(col.gameObject);
 
-            espInst = (GameObject)Instantiate(esplosione);
+            espInst = Instantiate(esplosione);
             espInst.GetComponent<Transform>().position = transform.position;
             // remaning drops on every hit, including boss hits that do not kill.
             GetComponentInParent<EnemyController>().imDead();

@@ -68,7 +68,7 @@ public class ufo : MonoBehaviour
         {
             return;
         }
-        espInst = (GameObject)Instantiate(esplosione);
+        espInst = Instantiate(esplosione);
         espInst.GetComponent<Transform>().position = transform.position;
             Destroy(col.gameObject);
         // Hitting the bonus craft costs two points.
