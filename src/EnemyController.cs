@@ -130,7 +130,6 @@ public class EnemyController : MonoBehaviour {
         {
             IsBoss=true;
             remaning=20;
-            Vector3 dat = Vector3.zero;
             // With change false the switch steps lastBoss back one place. The previous boss then
             // spawns again and lastBoss ends where it was. With change true the next one in the
             // alien, ghost, scull cycle appears.
@@ -154,13 +153,11 @@ public class EnemyController : MonoBehaviour {
             {
                 var boss = Instantiate(alien, tran);
                 boss.GetComponent<Animator>().runtimeAnimatorController = alienController;
-                dat=new Vector3(0,90,0);
                 lastBoss=0;
-                int val = 1000 ;
 
                 Transform alienT= boss.GetComponent<Transform>();
                 alienT.localScale=new Vector3(3,3,3);
-                alienT.rotation=Quaternion.Euler(dat);
+                alienT.rotation=Quaternion.Euler(0,90,0);
 
                 // Each Attack added here fires its own shot with its own random offset.
                 // GetComponent<Attack> below reaches only the first.
@@ -169,7 +166,7 @@ public class EnemyController : MonoBehaviour {
                 boss.AddComponent(typeof(Attack));
                 boss.AddComponent(typeof(BoxCollider));
                 boss.AddComponent(typeof(Die));
-                boss.GetComponent<Die>().value = val;
+                boss.GetComponent<Die>().value = 1000;
                 BoxCollider col = boss.GetComponent<BoxCollider>();
                 col.isTrigger = true;
                 col.center = new Vector3(0, 2, 0);
@@ -181,13 +178,11 @@ public class EnemyController : MonoBehaviour {
             {
                 var boss = Instantiate(ghost, tran);
                 boss.GetComponent<Animator>().runtimeAnimatorController = ghostController;
-                dat=new Vector3(180,90,80);
                 lastBoss=1;
-                int val = 1000 ;
 
                 Transform alienT= boss.GetComponent<Transform>();
                 alienT.localScale=new Vector3(3,3,3);
-                alienT.rotation=Quaternion.Euler(dat);
+                alienT.rotation=Quaternion.Euler(180,90,80);
 
                 boss.AddComponent(typeof(Attack));
                 boss.AddComponent(typeof(Attack));
@@ -195,7 +190,7 @@ public class EnemyController : MonoBehaviour {
                 boss.AddComponent(typeof(Attack));
                 boss.AddComponent(typeof(BoxCollider));
                 boss.AddComponent(typeof(Die));
-                boss.GetComponent<Die>().value = val;
+                boss.GetComponent<Die>().value = 1000;
                 BoxCollider col = boss.GetComponent<BoxCollider>();
                 col.isTrigger = true;
                 col.center = new Vector3(0, 2, 0);
@@ -207,13 +202,11 @@ public class EnemyController : MonoBehaviour {
             {
                 var boss = Instantiate(scull, tran);
                 boss.GetComponentInChildren<Animator>().runtimeAnimatorController = scullController;
-                dat=new Vector3(0,180,0);
                 lastBoss=2;
-                int val = 1000 ;
 
                 Transform alienT= boss.GetComponent<Transform>();
                 alienT.localScale=new Vector3(3,3,3);
-                alienT.rotation=Quaternion.Euler(dat);
+                alienT.rotation=Quaternion.Euler(0,180,0);
 
                 boss.AddComponent(typeof(Attack));
                 boss.AddComponent(typeof(Attack));
@@ -222,7 +215,7 @@ public class EnemyController : MonoBehaviour {
                 boss.AddComponent(typeof(Attack));
                 boss.AddComponent(typeof(BoxCollider));
                 boss.AddComponent(typeof(Die));
-                boss.GetComponent<Die>().value = val;
+                boss.GetComponent<Die>().value = 1000;
                 BoxCollider col = boss.GetComponent<BoxCollider>();
                 col.isTrigger = true;
                 col.center = new Vector3(0, 2, 0);

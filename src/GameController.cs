@@ -244,9 +244,8 @@ public class GameController : MonoBehaviour
 
 		if(bullInst==null)
 		{
-			Vector3 playerPos=player.transform.position;
 			bullInst=Instantiate(bulletP);
-			bullInst.transform.position=playerPos;
+			bullInst.transform.position=player.transform.position;
 			bullInst.GetComponentInChildren<Rigidbody>().velocity=new Vector3(0,0,50);
 			bullInst.tag="bulletP";
 			return;
@@ -254,9 +253,8 @@ public class GameController : MonoBehaviour
 
 		if(bonusShoot && bullInst!=null && secBullInst==null)
 		{
-			Vector3 playerPos=player.transform.position;
 			secBullInst=Instantiate(bulletP);
-			secBullInst.transform.position=playerPos;
+			secBullInst.transform.position=player.transform.position;
 			secBullInst.GetComponentInChildren<Rigidbody>().velocity=new Vector3(0,0,50);
 			secBullInst.tag="bulletP";
 			return;
