@@ -86,8 +86,8 @@ public class EnemyController : MonoBehaviour {
                 // Returns so that the sideways velocity below does not replace the forward step.
                 return;
             }
-            int segno1= goDx?1:-1;
-            rb.velocity= new Vector3(segno1*vel,0,0);
+            int segno= goDx?1:-1;
+            rb.velocity= new Vector3(segno*vel,0,0);
         }
 	}
     /// <summary>
@@ -97,10 +97,10 @@ public class EnemyController : MonoBehaviour {
     public void sendDead()
     {
         sendDeadBool=true;
-        Transform alieno = this.transform;
-        for (int i = 0; i < alieno.childCount; i++)
+        Transform horde = this.transform;
+        for (int i = 0; i < horde.childCount; i++)
         {
-            Destroy(alieno.GetChild(i).gameObject);
+            Destroy(horde.GetChild(i).gameObject);
         }
         init(level, false);
         Debug.Log("e qui?");
@@ -235,7 +235,7 @@ public class EnemyController : MonoBehaviour {
                     for (int j=0; j<5; j++){
 
                         int val = 0;
-                        Vector3 dat = Vector3.zero;
+                        Vector3 angles = Vector3.zero;
                         // Spawn degli alieni
 
                         if (j ==0|| j==1)
@@ -243,7 +243,7 @@ public class EnemyController : MonoBehaviour {
                             enemies[i][j] = Instantiate(alien, tran);
                             enemies[i][j].GetComponent<Animator>().runtimeAnimatorController = alienController;
                             val = 10;
-                            dat=new Vector3(0,90,0);
+                            angles=new Vector3(0,90,0);
                         }
                         // Spawn degli alieni ghost
 
@@ -251,24 +251,24 @@ public class EnemyController : MonoBehaviour {
                             enemies[i][j] = Instantiate(ghost, tran);
                             enemies[i][j].GetComponent<Animator>().runtimeAnimatorController = ghostController;
                             val = 20;
-                            dat=new Vector3(0,-90,0);
+                            angles=new Vector3(0,-90,0);
                         }
                         // Spawn degli alieni con cranio rotto
                         if(j==4) {
                             enemies[i][j] = Instantiate(scull, tran);
                             enemies[i][j].GetComponentInChildren<Animator>().runtimeAnimatorController = scullController;
                             val=30;
-                            dat=new Vector3(0,180,0);
+                            angles=new Vector3(0,180,0);
                         }
                         enemies[i][j].name = "_" + i + "_" + j;
 
                         // Assegna i componenti degli alieni e le trasformazioni
-                        Transform bast = enemies[i][j].GetComponent<Transform>();
+                        Transform alienT = enemies[i][j].GetComponent<Transform>();
                         // Columns are 4 apart from x -20 to 16, and rows are 3 apart from z 0 to
                         // 12, relative to the horde.
-                        bast.localPosition = new Vector3(-20 + 4*i, 0, 3*j);
-                        bast.localScale = new Vector3(1/2f, 1/2f, 1/2f);
-                        bast.rotation=Quaternion.Euler(dat);
+                        alienT.localPosition = new Vector3(-20 + 4*i, 0, 3*j);
+                        alienT.localScale = new Vector3(1/2f, 1/2f, 1/2f);
+                        alienT.rotation=Quaternion.Euler(angles);
                         enemies[i][j].AddComponent(typeof(Attack));
                         enemies[i][j].AddComponent(typeof(BoxCollider));
                         enemies[i][j].AddComponent(typeof(Die));

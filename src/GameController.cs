@@ -270,11 +270,11 @@ public class GameController : MonoBehaviour
 		player.SetActive(false);
 	}
 
-	public void addPoints(int poin)
+	public void addPoints(int value)
 	{
 		// A negative value is a bonus pickup, not score; below three lives a third of pickups give
 		// a life.
-		if(poin<0)
+		if(value<0)
 		{
 			float rand=Random.value;
 			if(lifeLeft<3)
@@ -289,7 +289,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		// Double points turn 10 into 20.
-		points+=(bonusPoints) ? (poin*2) : poin;
+		points+=(bonusPoints) ? (value*2) : value;
 	}
 
 	public void HardShift()
