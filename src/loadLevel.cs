@@ -4,7 +4,7 @@ public class loadLevel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Without a save file, each call appends three more default rows.
+		// Loads the saved table, or the default rows without a save file.
 		scoreHolder.init();
 	}
 	

@@ -5,7 +5,7 @@ public class rotate : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Gives the body a single spin about the X and Y axes at start.
+        // Sets a steady spin about the X and Y axes at start.
         GetComponent<Rigidbody>().angularVelocity = new Vector3(1,4,0);
     }
 

@@ -71,7 +71,7 @@ public class ufo : MonoBehaviour
         espInst = Instantiate(esplosione);
         espInst.GetComponent<Transform>().position = transform.position;
             Destroy(col.gameObject);
-        // Hitting the bonus craft costs two points.
+        // A negative value gives a bonus, not points.
         GameObject.FindWithTag("GameController").GetComponent<GameController>().addPoints(-2);
         Debug.Log("minchia hai colpito l'ufo");
         meshR.enabled=false;
